@@ -75,7 +75,7 @@ public class ComponentSetup : MonoBehaviour
 		ComponentTypeButton.ResetTypes ();
 		ComponentToggle.ResetToggles ();
 		
-		if (AvatarCreator.Instance.gender == Gender.male) {
+		if (AvatarCreator.Instance.gender == AvatarCreator.Gender.Male) {
 
 			malePanel.SetActive (true);
 			femalePanel.SetActive (false);
