@@ -955,6 +955,7 @@ public class AvatarCreator : MonoBehaviour
         }
         else
         {
+        	WaitMessageStatus(false);
         	notEnoughBalance.SetActive(true);
 		}
     }
@@ -1055,7 +1056,7 @@ public class AvatarCreator : MonoBehaviour
 	{
 		wouldYouLikeToBuyMsg.SetActive (false);
 		AvatarCurrentModel.Instance.GetBackToOwnedComponent ();
-        clothingSetup.selectedComponentButton.UnselectButton();
+        (faceSetup.gameObject.activeSelf ? faceSetup : clothingSetup).selectedComponentButton.UnselectButton();
 		if (caller != null)
 		{
 			caller.Invoke (typeName);
