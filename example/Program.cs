@@ -3,7 +3,7 @@
  * (Scenes.cs), points the game at the web service given as its first argument (later arguments are
  * the packages installed on the "device"), starts the start scene and calls CheckForSavedSession.
  * Then it reads a user's actions from standard input, one a line:
- *   PATH METHOD [ARGUMENT]   call a public method of a component on the object at PATH
+ *   PATH METHOD [ARGUMENT]   call a public method of the object at PATH or of one of its components
  *   PATH FIELD VALUE         set a field, such as the text typed into an InputField
  *   key KEY                  press a key for a frame (the back key is Escape)
  * A path names objects from a root down, separated by "/"; a number in it is a child's index.
@@ -56,7 +56,7 @@ public static class Program
         GameObject target = Find(words[0]);
         if (target == null) throw new ArgumentException("No object at " + words[0]);
         string argument = words.Length > 2 ? words[2] : null;
-        foreach (Component c in Host.ComponentsOf(target))
+        foreach (object c in Host.ComponentsOf(target).Prepend<object>(target))
         {
             Type type = c.GetType();
             MethodInfo method = type.GetMethods().FirstOrDefault(m => m.Name == words[1] && m.GetParameters().Length == (argument == null ? 0 : 1));
