@@ -14,9 +14,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal string name;
@@ -27,7 +25,6 @@ namespace UnityEngine
         {
             WWW www => www.isDone,
             WaitForSeconds wait => Time.time >= wait.until,
-            Coroutine other => other.done,
             _ => true,
         };
 
@@ -42,7 +39,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float until;
         public WaitForSeconds(float seconds) => until = Time.time + seconds;

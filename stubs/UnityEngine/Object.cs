@@ -93,7 +93,6 @@ namespace UnityEngine
         public Renderer renderer => GetComponent<Renderer>();
 
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
     }
 
     public class Transform : Component
