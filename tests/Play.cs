@@ -1,5 +1,6 @@
 // Each test plays the game as a user would: the scenes of example/, the user's lines through the
-// example's own Act, and a new web service stand-in on a free port of this machine.
+// example's own Act, and a new web service stand-in on a free port of this machine, begun from
+// data.json with a state file of its own.
 using System;
 using System.IO;
 using System.Linq;
@@ -15,15 +16,19 @@ using Xunit;
 
 public abstract class Play : IDisposable
 {
-    protected readonly Service service;
+    protected Service service;
+    readonly int port;
+    readonly string stateFile;
 
     protected Play()
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        port = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        service = new Service(port);
+        stateFile = Path.Combine(Path.GetTempPath(), "service-" + port + ".json");
+        File.Delete(stateFile);
+        service = new Service(port, stateFile);
         Game.url = service.url;
         Host.prefsFile = Path.Combine(Path.GetTempPath(), "prefs-" + port + ".json");
         File.Delete(Host.prefsFile);
@@ -38,7 +43,15 @@ public abstract class Play : IDisposable
     {
         service.Dispose();
         File.Delete(Host.prefsFile);
+        File.Delete(stateFile);
         Assert.DoesNotContain(Host.log, line => line.StartsWith("Exception"));
+    }
+
+    // As the next run of example/run: a new service on the state file the last one kept.
+    protected void RestartService()
+    {
+        service.Dispose();
+        service = new Service(port, stateFile);
     }
 
     protected JsonObject First => (JsonObject)service.members[0];

@@ -26,10 +26,14 @@ public class StartTests : Play
         string session = Manager.Instance.sessionID;
 
         Host.Reset();
+        RestartService();
         Start();
         Assert.Equal("AvatarCreatorScene", Scene);
         Assert.Equal(session, Manager.Instance.sessionID);
         Assert.Equal("0 SP", Text("AvatarCreator/socialPointsAmount"));
+        Do("AvatarCreator SelectGender Male");
+        Assert.False(Shown("AvatarCreator/errorMsg"));
+        Assert.Equal(2, AvatarWheel.Instance.avatars.Count);
     }
 
     [Theory]

@@ -2,7 +2,9 @@
  * Stand-in for the game's web service, a game server that can't be had here: a plain HTTP server
  * on this machine only (127.0.0.1, at the port it is given) that answers the requests of the
  * Ralvirel classes. Members and the catalogue come from data.json; members, sessions, balances,
- * purchases and saved avatars are kept in memory while it runs. It gives no Social Points.
+ * purchases and saved avatars are kept in memory while it runs and, when it is given a state file
+ * (example/run gives ~/.local/share/AvatarCreator/WebService.json), in that file: read at start if it
+ * is there, else begun from data.json, and written after each request. It gives no Social Points.
  * Every .png asked for is answered with a small blank image.
  */
 using System;
@@ -27,13 +29,18 @@ public class Service : IDisposable
     readonly JsonObject catalogues;
     readonly Dictionary<string, JsonObject> sessions = new Dictionary<string, JsonObject>();
     readonly HttpListener listener = new HttpListener();
+    readonly string stateFile;
 
     public string url { get; }
 
-    public Service(int port)
+    public Service(int port, string stateFile = null)
     {
         JsonNode data = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")));
-        members = data["members"].AsArray();
+        this.stateFile = stateFile;
+        JsonNode state = stateFile != null && File.Exists(stateFile) ? JsonNode.Parse(File.ReadAllText(stateFile)) : data;
+        members = state["members"].AsArray();
+        foreach (var session in state["sessions"]?.AsObject() ?? new JsonObject())
+            sessions[session.Key] = (JsonObject)members.First(m => (int)m["id"] == (int)session.Value);
         models = data["models"].AsArray();
         catalogues = data["catalogues"].AsObject();
         url = "http://127.0.0.1:" + port + "/";
@@ -44,7 +51,7 @@ public class Service : IDisposable
 
     public static void Main(string[] args)
     {
-        using var service = new Service(args.Length > 0 ? int.Parse(args[0]) : 8080);
+        using var service = new Service(args.Length > 0 ? int.Parse(args[0]) : 8080, args.Length > 1 ? args[1] : null);
         Console.WriteLine("The web service's stand-in listens on " + service.url);
         Thread.Sleep(Timeout.Infinite);
     }
@@ -66,6 +73,7 @@ public class Service : IDisposable
                 try { answer = Answer(parts[0].Trim('/'), HttpUtility.ParseQueryString(parts.Length > 1 ? parts[1] : "")); }
                 catch (Exception e) { answer = Error(e.Message); }
                 body = Encoding.UTF8.GetBytes(answer.ToJsonString());
+                if (stateFile != null) Keep();
             }
             context.Response.OutputStream.Write(body);
             context.Response.Close();
@@ -138,6 +146,15 @@ public class Service : IDisposable
                 return new JsonObject();
         }
         return Error("No such request");
+    }
+
+    // Members and sessions (each a member's id) into the state file.
+    void Keep()
+    {
+        var state = new JsonObject { ["members"] = members.DeepClone(), ["sessions"] = new JsonObject() };
+        foreach (var session in sessions) state["sessions"][session.Key] = session.Value["id"].DeepClone();
+        Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(stateFile)));
+        File.WriteAllText(stateFile, state.ToJsonString());
     }
 
     JsonObject Member(string email) => (JsonObject)members.FirstOrDefault(m => (string)m["email"] == email);
