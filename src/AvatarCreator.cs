@@ -1030,6 +1030,7 @@ public class AvatarCreator : MonoBehaviour
 
             currentItemColorBtn.owned = true;
             currentItemColorBtn.ownedCheckMark.SetActive(true);
+            AvatarCurrentModel.Instance.RemoveAvatarComponent(currentItemColorBtn.avatarComponentType.ToString());
             currentItemColorBtn.Clicked();
 
 			int result = int.Parse(socialPointsAmount.text.Substring(0, socialPointsAmount.text.Length - 3)) - int.Parse(currentItemColorBtn.price);

@@ -37,6 +37,8 @@ public class BuyTests : Play
         Assert.Equal("5 SP", Text("AvatarCreator/socialPointsAmount"));
         Assert.Equal(5, (int)First["balance"]);
         Assert.Equal("9400D3", Avatar.lastOwnedStorage.color);
+        Assert.Equal("9400D3", Avatar.avatarCurrentData.eyes.color);
+        Assert.EndsWith("/eyes/02-9400D3.png", Avatar.eyes_Url);
         Assert.True(Shown("AvatarCreator/faceSetup/colors/1/ownedCheckMark"));
         Assert.False(Shown("AvatarCreator/pleaseWaitMsg"));
         Do("AvatarCreator SwithToClothingView");
