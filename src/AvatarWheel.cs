@@ -83,6 +83,7 @@ public class AvatarWheel : MonoBehaviour
 		atDesiredAngle = true;
 		
 		transform.rotation = Quaternion.identity;
+		currentAvatarIndex = 0;
 		
 		ClearAvatars();
 		
@@ -102,7 +103,7 @@ public class AvatarWheel : MonoBehaviour
 			avatars[i].gameObject.SetActive(true);
 		}
 		
-		AvatarCreator.Instance.SetModelIndex(0);
+		AvatarCreator.Instance.SetModelIndex(currentAvatarIndex);
 
 		while(true)
 		{			

@@ -43,6 +43,7 @@ public class ComponentButton : MonoBehaviour
 	                        OnClick onClick)
 	{
 		image.sprite = originalSprite;
+		selectionImage.sprite = unslecetedSprite;
 		
 		this.type = type;
 		this.id = id;

@@ -25,6 +25,12 @@ public class AvatarTests : Play
         Assert.True(Shown("AvatarCreator/avatarWheelUI"));
         Assert.False(Shown("SkinSetup"));
         Assert.False(Shown("AvatarCurrentModel/modelParent"));
+
+        // The model in front is the one put on again; a new wheel turns at the first press.
+        Do("AvatarCreator SetSelectedModel");
+        Assert.Contains("/models/f2/", Avatar.body_Url);
+        Do("AvatarCreator BackToModelSelection", "AvatarCreator BackToGender", "AvatarCreator SelectGender Male", "AvatarWheel RotateLeft");
+        Assert.Equal(180f, AvatarWheel.Instance.transform.rotation.eulerAngles.y, 1);
     }
 
     [Fact]
@@ -78,6 +84,11 @@ public class AvatarTests : Play
         Assert.False(Shown("SkinSetup"));
         Assert.Equal(new[] { "01", "02" }, Enumerable.Range(0, 2).Select(i => Get<ComponentButton>("AvatarCreator/faceSetup/avatarComponents/" + i).id));
         Assert.Equal(2, Count("AvatarCreator/faceSetup/colors"));
+
+        // A part button taken again from the pool is marked only when its part is worn.
+        Do("AvatarCreator/faceSetup/avatarComponents/1 Clicked", "AvatarCreator/faceSetup LoadTypeComponents nose");
+        Assert.Equal(new[] { "selectedSprite", "unslecetedSprite" },
+            Enumerable.Range(0, 2).Select(i => Get<ComponentButton>("AvatarCreator/faceSetup/avatarComponents/" + i).selectionImage.sprite.name));
 
         Do("AvatarCreator/faceSetup LoadTypeComponents beard");
         Assert.EndsWith("/beard/01-2B1B0E.png", Avatar.beard_Url);
