@@ -4,7 +4,7 @@
  * Ralvirel classes. Members and the catalogue come from data.json; members, sessions, balances,
  * purchases and saved avatars are kept in memory while it runs and, when it is given a state file
  * (example/run gives ~/.local/share/AvatarCreator/WebService.json), in that file: read at start if it
- * is there, else begun from data.json, and written after each request. It gives no Social Points.
+ * is there, else begun from data.json, and written after each change. It gives no Social Points.
  * Every .png asked for is answered with a small blank image.
  */
 using System;
@@ -37,6 +37,7 @@ public class Service : IDisposable
     {
         JsonNode data = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")));
         this.stateFile = stateFile;
+        if (stateFile != null) Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(stateFile)));
         JsonNode state = stateFile != null && File.Exists(stateFile) ? JsonNode.Parse(File.ReadAllText(stateFile)) : data;
         members = state["members"].AsArray();
         foreach (var session in state["sessions"]?.AsObject() ?? new JsonObject())
@@ -73,7 +74,6 @@ public class Service : IDisposable
                 try { answer = Answer(parts[0].Trim('/'), HttpUtility.ParseQueryString(parts.Length > 1 ? parts[1] : "")); }
                 catch (Exception e) { answer = Error(e.Message); }
                 body = Encoding.UTF8.GetBytes(answer.ToJsonString());
-                if (stateFile != null) Keep();
             }
             context.Response.OutputStream.Write(body);
             context.Response.Close();
@@ -111,6 +111,7 @@ public class Service : IDisposable
                 return new JsonObject { ["balance"] = member["balance"].ToString() };
             case "setgender":
                 member["gender"] = query["gender"];
+                Keep();
                 return new JsonObject
                 {
                     ["models"] = new JsonArray(models.Where(m => (string)m["gender"] == query["gender"]).Select(m => (JsonNode)new JsonObject
@@ -139,21 +140,23 @@ public class Service : IDisposable
                 {
                     ["model"] = model["id"].DeepClone(), ["type"] = query["type"], ["id"] = query["id"], ["color"] = query["color"], ["price"] = price.DeepClone(),
                 });
+                Keep();
                 return new JsonObject();
             case "save":
                 member["avatar"] = query["avatar"];
                 Console.WriteLine("Saved the avatar of member " + member["id"] + ": " + query["avatar"]);
+                Keep();
                 return new JsonObject();
         }
         return Error("No such request");
     }
 
-    // Members and sessions (each a member's id) into the state file.
+    // Members and sessions (each a member's id) into the state file, where there is one.
     void Keep()
     {
+        if (stateFile == null) return;
         var state = new JsonObject { ["members"] = members.DeepClone(), ["sessions"] = new JsonObject() };
         foreach (var session in sessions) state["sessions"][session.Key] = session.Value["id"].DeepClone();
-        Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(stateFile)));
         File.WriteAllText(stateFile, state.ToJsonString());
     }
 
@@ -167,6 +170,7 @@ public class Service : IDisposable
     {
         string sid = Guid.NewGuid().ToString("N");
         sessions[sid] = member;
+        Keep();
         return new JsonObject { ["sid"] = sid, ["mid"] = member["id"].DeepClone() };
     }
 
