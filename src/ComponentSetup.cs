@@ -237,7 +237,7 @@ public class ComponentSetup : MonoBehaviour
 
 			ComponentButton btn = PoolManager.Instance.GetComponentButton ();
 			btn.transform.SetParent (avatarComponents,false);
-			StartCoroutine (btn.Init (type, id, imageUrl, LoadColors));
+			btn.StartCoroutine (btn.Init (type, id, imageUrl, LoadColors));
 
 			string price = "0";
 			bool owned = false;

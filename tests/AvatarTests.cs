@@ -1,5 +1,8 @@
 // The wheel, the model, and the skin, face, clothing and preview views.
 using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -101,6 +104,36 @@ public class AvatarTests : Play
         Assert.False(Shown("AvatarCreator/faceSetup"));
         Assert.Equal(3, Count("SkinSetup/colors"));
         Assert.True(Shown("SkinSetup/colors/1/arrow"));
+    }
+
+    [Fact]
+    public void IconsStillOnTheirWayDoNotLandOnButtonsReusedForAnotherType()
+    {
+        OpenModel("Male");
+        Do("AvatarCreator SwitchToFaceView");
+
+        // The hair's icons come from a host that answers half a second late, with 8x8 pictures.
+        using var late = new HttpListener();
+        late.Prefixes.Add("http://127.0.0.1:" + FreePort() + "/");
+        late.Start();
+        byte[] picture = System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAgAAAAICAYAAADED76LAAAADUlEQVR42mNgGAUgAAABCAABXbcZDQAAAABJRU5ErkJggg==");
+        _ = Task.Run(async () =>
+        {
+            while (late.IsListening)
+            {
+                HttpListenerContext answer = await late.GetContextAsync();
+                _ = Task.Delay(500).ContinueWith(_ => { answer.Response.OutputStream.Write(picture); answer.Response.Close(); });
+            }
+        });
+        var json = (AvatarCreator.AvatarJson)typeof(AvatarCreator).GetField("avatarJson", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AvatarCreator.Instance);
+        AvatarCreator.AvatarModel model = json.model;
+        string url = model.url;
+        model.url = late.Prefixes.First();
+        Program.Act("AvatarCreator/faceSetup LoadTypeComponents hair");
+        model.url = url;
+        Do("AvatarCreator/faceSetup LoadTypeComponents eyes");
+
+        Assert.All(Enumerable.Range(0, 2), i => Assert.Equal(4, Get<ComponentButton>("AvatarCreator/faceSetup/avatarComponents/" + i).image.sprite.texture.width));
     }
 
     [Fact]

@@ -22,10 +22,7 @@ public abstract class Play : IDisposable
 
     protected Play()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        port = FreePort();
         stateFile = Path.Combine(Path.GetTempPath(), "service-" + port + ".json");
         File.Delete(stateFile);
         service = new Service(port, stateFile);
@@ -36,6 +33,15 @@ public abstract class Play : IDisposable
         Scenes.Register();
         Camera.main.aspect = 9f / 16f;
         AndroidNativeUtility.installedPackages.Clear();
+    }
+
+    protected static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
     }
 
     // No script may end in an exception, whatever the test looked at.
