@@ -115,15 +115,15 @@ public class AvatarWheel : MonoBehaviour
 				{
 					float desiredAngle = 0f;
 					float currentAngle = transform.rotation.eulerAngles.y;
-					float delta = Mathf.Abs(desiredAngle - currentAngle);
+					float delta = Mathf.Abs(Mathf.DeltaAngle(currentAngle, desiredAngle));
 					int index = 0;
 					
 					for(int i = 0; i < desiredAngles.Length; i++)
 					{
-						if(Mathf.Abs(desiredAngles[i] - currentAngle) < delta)
+						if(Mathf.Abs(Mathf.DeltaAngle(currentAngle, desiredAngles[i])) < delta)
 						{
 							desiredAngle = desiredAngles[i];
-							delta = Mathf.Abs(desiredAngles[i] - currentAngle);
+							delta = Mathf.Abs(Mathf.DeltaAngle(currentAngle, desiredAngles[i]));
 							index = i;
 						}
 					}

@@ -12,6 +12,8 @@ namespace UnityEngine
     {
         public static float Abs(float f) => Math.Abs(f);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+        // The shortest turn from current to target, in degrees between -180 and 180.
+        public static float DeltaAngle(float current, float target) => ((target - current) % 360f + 540f) % 360f - 180f;
     }
 
     public struct Vector2
