@@ -342,7 +342,7 @@ public class AvatarCurrentData
 [System.Serializable]
 public class AvatarComponentData
 {
-	public string id;
-	public string color;
+	public string id = string.Empty;
+	public string color = string.Empty;
 	public string path;
 }
