@@ -201,7 +201,7 @@ public class AvatarCurrentModel : MonoBehaviour
 			// get the one with the skin color
 			noseUrl = AvatarCreator.Instance.avatarJson.model.url + nosePath + AvatarCreator.Instance.data.nose.ValueOf (noseID).colors.ValueOf(color);
 			// download avatar nose
-			DownloadAvatarComponent(AvatarComponentType.nose, noseID, color, nosePath, noseUrl, true, false);
+			DownloadAvatarComponent(AvatarComponentType.nose, noseID, color, nosePath, noseUrl, owned, false);
 			}
 
 		WWW www = new WWW(url);
