@@ -267,7 +267,8 @@ public class AvatarCurrentModel : MonoBehaviour
 						if(!nose.gameObject.activeSelf)nose.gameObject.SetActive(true);
 						nose_Url = url;
 
-						if(avatarCurrentData.body.Equals(color))
+						// the body shown, owned or tried, is already in this skin color
+						if(body_Url.Equals(AvatarCreator.Instance.avatarJson.model.url + AvatarCreator.Instance.data.body.colors.ValueOf(color)))
 						{
 							nose.sprite = Sprite.Create(www.texture, new Rect(0f,0f,www.texture.width,www.texture.height),Vector3.one*0.5f);
 						}
