@@ -89,7 +89,7 @@ public class AvatarWheel : MonoBehaviour
 		
 		avatars = new List<Transform>();
 		desiredAngles = new float[modelsCount];
-		deltaAngle = 360 / modelsCount;
+		deltaAngle = 360f / modelsCount;
 		
 		StopCoroutine("WheelUpdate");
 	}
