@@ -354,6 +354,7 @@ public class AvatarCreator : MonoBehaviour
     public ColorButton currentItemColorBtn;
 
 	private Model[] models;
+	private int modelIconsLeft;
 	private int selectedModelIndex;
 	private float movingSpeed;
 	private float scalingSpeed;
@@ -468,6 +469,7 @@ public class AvatarCreator : MonoBehaviour
 		AvatarWheel.Instance.Init (models.Length);
 		//wheel is still getting it's models do not allow user input
 		WaitMessageStatus(true);
+		modelIconsLeft = models.Length;
 
 		for (int i = 0; i < models.Length && !errorMsg.activeSelf; i++)
 		{
@@ -498,7 +500,7 @@ public class AvatarCreator : MonoBehaviour
 			ShowErrorMessage ();
 		}
 
-		if (index == models.Length - 1)
+		if (--modelIconsLeft == 0)
 		{
 			//all models have been downloaded allow user input
 			WaitMessageStatus(false);
