@@ -127,6 +127,7 @@ public class AvatarCurrentModel : MonoBehaviour
 
 	public void Init()
 	{
+		StopAllCoroutines();
 		stillWaiting = 0;
 		RemoveAvatarComponent("body");
 		RemoveAvatarComponent("eyes");
