@@ -250,7 +250,7 @@ public class ComponentSetup : MonoBehaviour
 			if (price.Equals ("0")) {
 				owned = true;
 			} else {
-				owned = comp.Value.purchased == null ? false : true;
+				owned = comp.Value.purchased == null ? false : comp.Value.purchased.HasKey (comp.Value.colors [0].Key);
 			}
 
 			btn.SetButtonStats (price, owned);
