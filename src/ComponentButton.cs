@@ -152,6 +152,7 @@ public class ComponentButton : MonoBehaviour
 			priceObject.SetActive(false);
 			
 			paymentImage.gameObject.SetActive(false);
+			paymentImage.sprite = paidSprite;
 		}
 	}
 
