@@ -385,7 +385,7 @@ public class AvatarCreator : MonoBehaviour
             {
                 if (socialPointsAmount)
                 {
-                    socialPointsAmount.text = a.balance.ToString() + " SP";
+                    socialPointsAmount.text = a.balance + " SP";
                 }
             }
         });
@@ -423,7 +423,7 @@ public class AvatarCreator : MonoBehaviour
 	{
 		JsonData modelsData = JsonMapper.ToObject (obj.result);
 
-        if (Ralvirel.Game.JsonDataContainsKey(modelsData, "models"))
+        if (Game.JsonDataContainsKey(modelsData, "models"))
         {
          models = new Model[modelsData ["models"].Count];
 
@@ -480,7 +480,7 @@ public class AvatarCreator : MonoBehaviour
 	IEnumerator GetSingleModel (string url, int index)
 	{
 		WWW www = new WWW (url);
-		models [index].sprite = (SpriteRenderer)Instantiate (spritePrefab);
+		models [index].sprite = Instantiate (spritePrefab);
 		SpriteRenderer sprite = models [index].sprite;
 		AvatarWheel.Instance.SetAvatar (index, models [index]);
 
@@ -553,22 +553,22 @@ public class AvatarCreator : MonoBehaviour
 			tempData = avatarJson.model.data;
 		}
 
-		availableComponents.beard = tempData.beard != null ? true : false;
-		availableComponents.body = tempData.body != null ? true : false;
-		availableComponents.bottom = tempData.bottom != null ? true : false;
-		availableComponents.dresses = tempData.dresses != null ? true : false;
-		availableComponents.eyebrows = tempData.eyebrows != null ? true : false;
-		availableComponents.eyes = tempData.eyes != null ? true : false;
-		availableComponents.glasses = tempData.glasses != null ? true : false;
-		availableComponents.hair = tempData.hair != null ? true : false;
-		availableComponents.handbags = tempData.handbags != null ? true : false;
-		availableComponents.hat = tempData.hat != null ? true : false;
-		availableComponents.mouth = tempData.mouth != null ? true : false;
-		availableComponents.necklaces = tempData.necklaces != null ? true : false;
-		availableComponents.nose = tempData.nose != null ? true : false;
-		availableComponents.overtop = tempData.overtop != null ? true : false;
-		availableComponents.shoes = tempData.shoes != null ? true : false;
-		availableComponents.top = tempData.top != null ? true : false;
+		availableComponents.beard = tempData.beard != null;
+		availableComponents.body = tempData.body != null;
+		availableComponents.bottom = tempData.bottom != null;
+		availableComponents.dresses = tempData.dresses != null;
+		availableComponents.eyebrows = tempData.eyebrows != null;
+		availableComponents.eyes = tempData.eyes != null;
+		availableComponents.glasses = tempData.glasses != null;
+		availableComponents.hair = tempData.hair != null;
+		availableComponents.handbags = tempData.handbags != null;
+		availableComponents.hat = tempData.hat != null;
+		availableComponents.mouth = tempData.mouth != null;
+		availableComponents.necklaces = tempData.necklaces != null;
+		availableComponents.nose = tempData.nose != null;
+		availableComponents.overtop = tempData.overtop != null;
+		availableComponents.shoes = tempData.shoes != null;
+		availableComponents.top = tempData.top != null;
 
 
 		tempData.beard = RemoveBadData (tempData.beard);
@@ -936,7 +936,7 @@ public class AvatarCreator : MonoBehaviour
        {
            if (string.IsNullOrEmpty(a.error))
            {
-               socialPointsAmount.text = a.balance.ToString() + " SP";
+               socialPointsAmount.text = a.balance + " SP";
                AskRalvirelToBuySelectedItem();
            }
            else
@@ -1099,7 +1099,7 @@ public class AvatarCreator : MonoBehaviour
 
 	public void CreateModelParentFace ()
 	{
-		AvatarCurrentModel.Instance.modelParentFace = (RectTransform)Instantiate (AvatarCurrentModel.Instance.modelParent);
+		AvatarCurrentModel.Instance.modelParentFace = Instantiate (AvatarCurrentModel.Instance.modelParent);
 		AvatarCurrentModel.Instance.modelParentFace.transform.parent = previewMask;
 		AvatarCurrentModel.Instance.modelParentFace.name = "Face Model";
 		AvatarCurrentModel.Instance.modelParentFace.transform.localScale = Vector3.one;
