@@ -588,7 +588,6 @@ public class AvatarCreator : MonoBehaviour
 		tempData.top = RemoveBadData (tempData.top);
 
 		data = new SortedAvatarData (tempData);
-		tempData = null;
 
 		data.beard = SortComponent (data.beard);
 		data.bottom = SortComponent (data.bottom);
@@ -609,12 +608,8 @@ public class AvatarCreator : MonoBehaviour
 		faceSetup.Init ();
 		clothingSetup.Init ();
 
-        AvatarCurrentModel avatarCurrentModel = AvatarCurrentModel.Instance;
-        String _url = avatarJson.model.url + data.body.colors[0].Value;
-        String _itemId = string.Empty;
         skinColor = data.body.colors[0].Key;
-        String _path = string.Empty;
-        avatarCurrentModel.DownloadAvatarComponent(AvatarComponentType.body, _itemId, skinColor, _path, _url, true, true);
+        AvatarCurrentModel.Instance.DownloadAvatarComponent(AvatarComponentType.body, string.Empty, skinColor, string.Empty, avatarJson.model.url + data.body.colors[0].Value, true, true);
 		InitializeComponent (AvatarComponentType.bottom, data.bottom);
 		InitializeComponent (AvatarComponentType.eyebrows, data.eyebrows);
 		InitializeComponent (AvatarComponentType.eyes, data.eyes);
@@ -745,12 +740,9 @@ public class AvatarCreator : MonoBehaviour
 	{
 		if (component != null)
 		{
-			AvatarCurrentModel avatarCurrentModel = AvatarCurrentModel.Instance;
-			String _itemId = component [0].Key;
-			String _skinColor = component [0].Value.colors [0].Key;
-			String _path = component [0].Value.filesPath;
-			String _url = avatarJson.model.url + _path + component [0].Value.colors [0].Value;
-			avatarCurrentModel.DownloadAvatarComponent (type, _itemId, _skinColor, _path, _url, true, false);
+			String path = component [0].Value.filesPath;
+			String url = avatarJson.model.url + path + component [0].Value.colors [0].Value;
+			AvatarCurrentModel.Instance.DownloadAvatarComponent (type, component [0].Key, component [0].Value.colors [0].Key, path, url, true, false);
 		}
 	}
 

@@ -188,7 +188,7 @@ public class AvatarCurrentModel : MonoBehaviour
 
 			// download NOSE too
 			// check if nose has an id e.g not empty, if so assign, otherwise take the first available one
-			string noseID = "01";
+			string noseID;
 			if(!string.IsNullOrEmpty(avatarCurrentData.nose.id))
 			{
 				noseID = avatarCurrentData.nose.id;
@@ -198,9 +198,8 @@ public class AvatarCurrentModel : MonoBehaviour
 				noseID = AvatarCreator.Instance.data.nose[0].Key;
 			}
 			string nosePath = AvatarCreator.Instance.data.nose.ValueOf (noseID).filesPath;
-			string noseUrl = string.Empty;
 			// get the one with the skin color
-			noseUrl = AvatarCreator.Instance.avatarJson.model.url + nosePath + AvatarCreator.Instance.data.nose.ValueOf (noseID).colors.ValueOf(color);
+			string noseUrl = AvatarCreator.Instance.avatarJson.model.url + nosePath + AvatarCreator.Instance.data.nose.ValueOf (noseID).colors.ValueOf(color);
 			// download avatar nose
 			DownloadAvatarComponent(AvatarComponentType.nose, noseID, color, nosePath, noseUrl, owned, false);
 			}
@@ -548,9 +547,7 @@ public class AvatarCurrentModel : MonoBehaviour
 				if(modelParentFace)
 				{
 					// face grows weird for ex if glasses appear. This way it fixes
-					Vector3 pos = modelParentFace.position;
-					Transform temp = modelParentFace;
-					Destroy(temp.gameObject);
+					Destroy(modelParentFace.gameObject);
 					AvatarCreator.Instance.CreateModelParentFace();
 				}
 			}

@@ -344,10 +344,7 @@ public class ComponentSetup : MonoBehaviour
 				string filePath = comps.ValueOf (btn.id).filesPath;
 				string w_color = AvatarCreator.Instance.avatarJson.model.url + filePath + comps.ValueOf (btn.id).colors.ValueOf (AvatarCreator.Instance.skinColor);
 
-				string pricec = "0";
-				bool ownc = true;
-
-				cbtn.Init (btn.type,btn.id, filePath, AvatarCreator.Instance.skinColor, w_color, pricec, ownc, ColorButtonClicked);
+				cbtn.Init (btn.type,btn.id, filePath, AvatarCreator.Instance.skinColor, w_color, "0", true, ColorButtonClicked);
 
 				currentColorBtn = cbtn;
 
