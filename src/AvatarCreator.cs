@@ -753,16 +753,16 @@ public class AvatarCreator : MonoBehaviour
 		{
 			dicComp = new Dictionary<string, AvatarComponent> (comp);
 
-			List<string> obj = new List<string> ();
+			List<string> badKeys = new List<string> ();
 			foreach (KeyValuePair<string, AvatarComponent> pair in dicComp)
 			{
 				if (pair.Value.colors == null || pair.Value.filesPath == null || pair.Value.shopFileName == null)
 				{
-					obj.Add (pair.Key);
+					badKeys.Add (pair.Key);
 				}
 			}
 
-			foreach (string key in obj)
+			foreach (string key in badKeys)
 			{
 				dicComp.Remove (key);
 			}
@@ -1119,10 +1119,10 @@ public class AvatarCreator : MonoBehaviour
 	public void SaveCurrentAvatar ()
 	{
 		WaitMessageStatus(true);
-		this.GetComponent<SaveAvatar>().Execute(WWW.EscapeURL(AvatarCurrentModel.Instance.avatarCurrentData.GetJsonData()), isSuccesful =>
+		this.GetComponent<SaveAvatar>().Execute(WWW.EscapeURL(AvatarCurrentModel.Instance.avatarCurrentData.GetJsonData()), isSuccessful =>
 		{
 			WaitMessageStatus(false);
-			if (isSuccesful)
+			if (isSuccessful)
 			{
 				avatarsavedMsg.SetActive(true);
 			}

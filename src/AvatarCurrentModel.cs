@@ -152,11 +152,11 @@ public class AvatarCurrentModel : MonoBehaviour
 
 	public void GetBackToOwnedComponent()
 	{
-		AvatarComponentType temp = AvatarCreator.Instance.currentItemColorBtn.avatarComponentType;
-		if(ComponentToggle.AllToggles.ContainsKey(temp.ToString()) && !lastOwnedStorage.avatarComponent.Equals(temp))
+		AvatarComponentType triedType = AvatarCreator.Instance.currentItemColorBtn.avatarComponentType;
+		if(ComponentToggle.AllToggles.ContainsKey(triedType.ToString()) && !lastOwnedStorage.avatarComponent.Equals(triedType))
 		{
-			RemoveAvatarComponent(temp.ToString());
-			ComponentToggle.AllToggles[temp.ToString()].Toggle();
+			RemoveAvatarComponent(triedType.ToString());
+			ComponentToggle.AllToggles[triedType.ToString()].Toggle();
 		}
 		DownloadAvatarComponent(lastOwnedStorage.avatarComponent, lastOwnedStorage.id, lastOwnedStorage.color, lastOwnedStorage.path, lastOwnedStorage.url, true, false);
 	}
@@ -573,11 +573,11 @@ public class AvatarCurrentModel : MonoBehaviour
 
 	public bool RemoveAvatarComponent(string avatarComponentType) 
 	{
-		AvatarComponentType componentToremove = (AvatarComponentType)Enum.Parse(typeof(AvatarComponentType), avatarComponentType);
+		AvatarComponentType componentToRemove = (AvatarComponentType)Enum.Parse(typeof(AvatarComponentType), avatarComponentType);
 
 		AvatarComponentData componentData = null;
 		bool isRemoved = false;
-		switch(componentToremove)
+		switch(componentToRemove)
 		{
 		case AvatarComponentType.body:
 			avatarCurrentData.body = string.Empty;

@@ -88,64 +88,64 @@ public class ComponentSetup : MonoBehaviour
 		}
 
 		Image img;
-		Color tempC;
-		bool avialable = false;
+		Color color;
+		bool available = false;
 
 		foreach (var btn in componentButtons) {
 			switch ((AvatarComponentType)Enum.Parse (typeof(AvatarComponentType), btn.name)) {
 			case AvatarComponentType.eyes:
-				avialable = AvatarCreator.Instance.availableComponents.eyes;
+				available = AvatarCreator.Instance.availableComponents.eyes;
 				break;
 			case AvatarComponentType.hair:
-				avialable = AvatarCreator.Instance.availableComponents.hair;
+				available = AvatarCreator.Instance.availableComponents.hair;
 				break;
 			case AvatarComponentType.nose:
-				avialable = AvatarCreator.Instance.availableComponents.nose;
+				available = AvatarCreator.Instance.availableComponents.nose;
 				break;
 			case AvatarComponentType.mouth:
-				avialable = AvatarCreator.Instance.availableComponents.mouth;
+				available = AvatarCreator.Instance.availableComponents.mouth;
 				break;
 			case AvatarComponentType.beard:
-				avialable = AvatarCreator.Instance.availableComponents.beard;
+				available = AvatarCreator.Instance.availableComponents.beard;
 				break;
 			case AvatarComponentType.eyebrows:
-				avialable = AvatarCreator.Instance.availableComponents.eyebrows;
+				available = AvatarCreator.Instance.availableComponents.eyebrows;
 				break;
 			case AvatarComponentType.top:
-				avialable = AvatarCreator.Instance.availableComponents.top;
+				available = AvatarCreator.Instance.availableComponents.top;
 				break;
 			case AvatarComponentType.bottom:
-				avialable = AvatarCreator.Instance.availableComponents.bottom;
+				available = AvatarCreator.Instance.availableComponents.bottom;
 				break;
 			case AvatarComponentType.shoes:
-				avialable = AvatarCreator.Instance.availableComponents.shoes;
+				available = AvatarCreator.Instance.availableComponents.shoes;
 				break;
 			case AvatarComponentType.glasses:
-				avialable = AvatarCreator.Instance.availableComponents.glasses;
+				available = AvatarCreator.Instance.availableComponents.glasses;
 				break;
 			case AvatarComponentType.necklaces:
-				avialable = AvatarCreator.Instance.availableComponents.necklaces;
+				available = AvatarCreator.Instance.availableComponents.necklaces;
 				break;
 			case AvatarComponentType.dresses:
-				avialable = AvatarCreator.Instance.availableComponents.dresses;
+				available = AvatarCreator.Instance.availableComponents.dresses;
 				break;
 			case AvatarComponentType.overtop:
-				avialable = AvatarCreator.Instance.availableComponents.overtop;
+				available = AvatarCreator.Instance.availableComponents.overtop;
 				break;
 			case AvatarComponentType.hat:
-				avialable = AvatarCreator.Instance.availableComponents.hat;
+				available = AvatarCreator.Instance.availableComponents.hat;
 				break;
 			case AvatarComponentType.handbags:
-				avialable = AvatarCreator.Instance.availableComponents.handbags;
+				available = AvatarCreator.Instance.availableComponents.handbags;
 				break;
 			}
 
-			btn.GetComponent<Button> ().interactable = avialable;
+			btn.GetComponent<Button> ().interactable = available;
 
 			img = btn.transform.GetChild (0).GetComponent<Image> ();
-			tempC = img.color;
-			tempC.a = avialable ? 1 : 0.54901963f;
-			img.color = tempC;
+			color = img.color;
+			color.a = available ? 1 : 0.54901963f;
+			img.color = color;
 		}
 
 		
@@ -229,7 +229,7 @@ public class ComponentSetup : MonoBehaviour
 		}
 
 		string imageUrl, id;
-		ComponentButton cuurentBtn = null;
+		ComponentButton currentBtn = null;
 		foreach (var comp in comps) {
 
 			imageUrl = AvatarCreator.Instance.avatarJson.model.url + comp.Value.shopFileName;
@@ -255,15 +255,15 @@ public class ComponentSetup : MonoBehaviour
 
 			btn.SetButtonStats (price, owned);
 
-			if(!cuurentBtn)
-				cuurentBtn = btn;
+			if(!currentBtn)
+				currentBtn = btn;
 			
 			if(AvatarCurrentModel.Instance.avatarCurrentData.HasId(type,id)){
-				cuurentBtn = btn;
+				currentBtn = btn;
 			}
 		}
 
-		cuurentBtn.FirstClick ();
+		currentBtn.FirstClick ();
 
 	}
 
@@ -342,9 +342,9 @@ public class ComponentSetup : MonoBehaviour
 				cbtn.transform.SetParent (colors,false);
 
 				string filePath = comps.ValueOf (btn.id).filesPath;
-				string w_color = AvatarCreator.Instance.avatarJson.model.url + filePath + comps.ValueOf (btn.id).colors.ValueOf (AvatarCreator.Instance.skinColor);
+				string colorUrl = AvatarCreator.Instance.avatarJson.model.url + filePath + comps.ValueOf (btn.id).colors.ValueOf (AvatarCreator.Instance.skinColor);
 
-				cbtn.Init (btn.type,btn.id, filePath, AvatarCreator.Instance.skinColor, w_color, "0", true, ColorButtonClicked);
+				cbtn.Init (btn.type,btn.id, filePath, AvatarCreator.Instance.skinColor, colorUrl, "0", true, ColorButtonClicked);
 
 				currentColorBtn = cbtn;
 
@@ -355,7 +355,7 @@ public class ComponentSetup : MonoBehaviour
 					ColorButton cbtn = PoolManager.Instance.GetColorButton ();
 					cbtn.transform.SetParent (colors,false);
 
-					string w_color = AvatarCreator.Instance.avatarJson.model.url + comp.Value.filesPath + color.Value;
+					string colorUrl = AvatarCreator.Instance.avatarJson.model.url + comp.Value.filesPath + color.Value;
 
 					string price = "0";
 
@@ -373,7 +373,7 @@ public class ComponentSetup : MonoBehaviour
 
 					}
 
-					cbtn.Init (btn.type, btn.id, comp.Value.filesPath, color.Key, w_color, price, owned, ColorButtonClicked);
+					cbtn.Init (btn.type, btn.id, comp.Value.filesPath, color.Key, colorUrl, price, owned, ColorButtonClicked);
 
 					if (!currentColorBtn) {
 						currentColorBtn = cbtn;

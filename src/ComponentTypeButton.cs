@@ -23,8 +23,8 @@ public class ComponentTypeButton : MonoBehaviour
 
 	public static void ResetTypes ()
 	{
-		foreach (var key in AllButtonTypes) {
-			key.Value.image.sprite = key.Value.notSelected;
+		foreach (var button in AllButtonTypes) {
+			button.Value.image.sprite = button.Value.notSelected;
 		}
 		
 		AllButtonTypes.Clear ();
@@ -33,8 +33,8 @@ public class ComponentTypeButton : MonoBehaviour
 	public void Clicked ()
 	{
 
-		foreach (var key in AllButtonTypes) {
-			key.Value.image.sprite = key.Value.notSelected;
+		foreach (var button in AllButtonTypes) {
+			button.Value.image.sprite = button.Value.notSelected;
 		}
 		
 		image.sprite = selected;

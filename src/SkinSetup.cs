@@ -22,8 +22,8 @@ public class SkinSetup : MonoBehaviour
 			ColorButton cbtn = PoolManager.Instance.GetColorButton ();
 			cbtn.transform.SetParent (colors, false);
 
-			string w_color = AvatarCreator.Instance.avatarJson.model.url + color.Value;
-			cbtn.Init (AvatarComponentType.body, string.Empty, string.Empty, color.Key, w_color, "0", true, ColorButtonClicked);
+			string colorUrl = AvatarCreator.Instance.avatarJson.model.url + color.Value;
+			cbtn.Init (AvatarComponentType.body, string.Empty, string.Empty, color.Key, colorUrl, "0", true, ColorButtonClicked);
 
 			if (!currentColorBtn || AvatarCurrentModel.Instance.avatarCurrentData.HasColor (AvatarComponentType.body, color.Key)) {
 				currentColorBtn = cbtn;
